@@ -279,9 +279,7 @@ public class Database : MonoBehaviour
 			party[i] = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "party"), i));
 		}
 		
-		// Reads 12 reserve entries. save() writes reserves.Length entries, so the two counts only
-		// line up when the array holds 12.
-		for(i = 0; i < 12; i++)
+		for(i = 0; i < reserves.Length; i++)
 		{
 			reserves[i] = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "reserves"), i));
 		}
