@@ -137,12 +137,10 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random generator = new System.Random();
-
 		// The integer form leaves the maximum out.
 		public static int Range(int min, int max)
 		{
-			return generator.Next(min, max);
+			return System.Random.Shared.Next(min, max);
 		}
 	}
 
@@ -168,20 +166,23 @@ namespace UnityEngine
 
 		public static int GetInt(string key)
 		{
-			object value;
-			return values.TryGetValue(key, out value) && value is int ? (int)value : 0;
+			return Get(key, 0);
 		}
 
 		public static float GetFloat(string key)
 		{
-			object value;
-			return values.TryGetValue(key, out value) && value is float ? (float)value : 0f;
+			return Get(key, 0f);
 		}
 
 		public static string GetString(string key)
 		{
+			return Get(key, "");
+		}
+
+		private static T Get<T>(string key, T notSet)
+		{
 			object value;
-			return values.TryGetValue(key, out value) && value is string ? (string)value : "";
+			return values.TryGetValue(key, out value) && value is T ? (T)value : notSet;
 		}
 
 		public static void DeleteAll()
