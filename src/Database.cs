@@ -95,7 +95,6 @@ public class Database : MonoBehaviour
 	/// </summary>
 	public virtual void save()
 	{
-		bool one = true;
 		int i = 0;
 		int j = 0;
 		
@@ -125,7 +124,7 @@ public class Database : MonoBehaviour
 		{
 			PlayerPrefs.SetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "playerName"), partyDB[i].playerName);
 			PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "level"), partyDB[i].level);
-			if(partyDB[i].recruited == one)
+			if(partyDB[i].recruited)
 			{
 				PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "recruited"), 1);
 			}
@@ -134,7 +133,7 @@ public class Database : MonoBehaviour
 				PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "recruited"), 0);
 			}
 			
-			if(partyDB[i].available == one)
+			if(partyDB[i].available)
 			{
 				PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "available"), 1);
 			}
@@ -178,7 +177,7 @@ public class Database : MonoBehaviour
 		{
 			for(i = 0; i < levelDB[j].whichLevel.Length; i++)
 			{
-				if(levelDB[j].whichLevel[i].complete == one)
+				if(levelDB[j].whichLevel[i].complete)
 				{
 					// The key puts the level index i before the map index j. With slot 1, level 2
 					// and map 1 this gives "1levelDB21complete". load() must keep the same order.
@@ -230,8 +229,8 @@ public class Database : MonoBehaviour
 				partyDB[i].playerName = PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "playerName"));
 				partyDB[i].level = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "level"));
 				
-				int one = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "recruited"));
-				if(one == 1)
+				int storedFlag = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "recruited"));
+				if(storedFlag == 1)
 				{
 					partyDB[i].recruited = true;
 				}
@@ -240,8 +239,8 @@ public class Database : MonoBehaviour
 					partyDB[i].recruited = false;
 				}
 				
-				one = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "available"));
-				if(one == 1)
+				storedFlag = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "partyDB"), i), "available"));
+				if(storedFlag == 1)
 				{
 					partyDB[i].available = true;
 				}
@@ -288,8 +287,8 @@ public class Database : MonoBehaviour
 		{
 			for(i = 0; i < levelDB[j].whichLevel.Length; i++)
 			{
-				int one = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "levelDB"), i), j), "complete"));
-				if(one == 1)
+				int storedFlag = PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(whichSaveSlot, "levelDB"), i), j), "complete"));
+				if(storedFlag == 1)
 				{
 					levelDB[j].whichLevel[i].complete = true;
 				}
