@@ -319,9 +319,9 @@ public class Database : MonoBehaviour
 	/// Unity passes true when the app goes to the background. That is the last point where a save
 	/// is sure to run on mobile.
 	/// </summary>
-	public virtual void OnApplicationPause(bool tempBool)
+	public virtual void OnApplicationPause(bool paused)
 	{
-		if(tempBool) //The app is being paused
+		if(paused) //The app is being paused
 		{
 			// Skips the title screen before a profile is chosen, when freshBoot is still set or
 			// the slot is 0.
@@ -364,13 +364,13 @@ public class Database : MonoBehaviour
 			}
 		}
 		
-		UnityScript.Lang.Array tempLevels = new UnityScript.Lang.Array(); //We use an array to handle multiple loot tables
+		UnityScript.Lang.Array matchingTables = new UnityScript.Lang.Array(); //We use an array to handle multiple loot tables
 		for(i = 0; i < lootTables.Length; i++) //Select all tables within the appropriate level range
 		{
 			// Both bounds are inclusive. A table for levels 5 to 10 matches at 5 and at 10.
 			if(maxLevel >= lootTables[i].minLevel && maxLevel <= lootTables[i].maxLevel) //Only tables whose range covers the highest level
 			{
-				tempLevels.Push(i);
+				matchingTables.Push(i);
 			}
 		}
 		
@@ -383,7 +383,7 @@ public class Database : MonoBehaviour
 		{
 			// The table is chosen uniformly from the matching tables, then the item uniformly
 			// within that table. Items from smaller tables therefore come up more often per item.
-			selectedTable = RuntimeServices.UnboxInt32(tempLevels[UnityEngine.Random.Range(0, tempLevels.length)]); //Select a random table from the array
+			selectedTable = RuntimeServices.UnboxInt32(matchingTables[UnityEngine.Random.Range(0, matchingTables.length)]); //Select a random table from the array
 			selectedItem = lootTables[selectedTable].tableContents[UnityEngine.Random.Range(0, lootTables[selectedTable].tableContents.Length)]; //Select a random item from the loot table
 			merchant[i] = selectedItem;
 		}
