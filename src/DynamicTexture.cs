@@ -17,8 +17,7 @@ public class DynamicTexture : MonoBehaviour
 	// Awake is called when the script instance is being loaded.
 	public virtual void Awake()
 	{
-		Renderer rend = null;
-		rend = (Renderer)gameObject.GetComponent("Renderer");
+		Renderer rend = (Renderer)gameObject.GetComponent("Renderer");
 		if(UnityEngine.Screen.width > 500 || UnityEngine.Application.platform == RuntimePlatform.Android) //tablets need the high-resolution textures as well
 		{
 			// sharedMaterial changes the material for every renderer that uses it. material gives
